@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using Obsalin.Shared;
 
 namespace Obsalin
 {

@@ -34,6 +34,17 @@ namespace Obsalin
         /// Kept in UTC; only SetData refreshes it, other setters leave it unchanged.
         /// </summary>
         public DateTime LastUpdate { get; set; } = DateTime.UtcNow;
+        public int ItemIndex { get; set; } = 0;
+        public int CountSkipped { get; set; } = 0;
+        public string CategoryId { get; set; } = "";
+        public string Region { get; set; } = "";
+        public string RegionId { get; set; } = "";
+        public int HalamanId { get; set; } = 0;
+        public string UrlSearch { get; set; } = "";
+        public int AttemptDIndex { get; set; } = 0;
+        public string LstCode { get; set; } = "";
+        public string LstCatId { get; set; } = "";
+        public string LstRegId { get; set; } = "";
 
         /// <summary>
         /// Only these three are set; all other state keeps its initial values.
@@ -54,6 +65,13 @@ namespace Obsalin
             this.Results = results;
             this.Logs = logs;
             this.LastUpdate = DateTime.UtcNow;
+        }
+
+        public void BackToFirstPage()
+        {
+            this.Page = 1;
+            this.ScrollKe = 1;
+            this.IsStopScroll = false;
         }
 
     }

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using Z.ExtensionMethods;
 
 namespace Obsalin
 {

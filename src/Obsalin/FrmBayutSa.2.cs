@@ -14,21 +14,29 @@ namespace Obsalin
             BtnContinue.Visible = false;
             if (Session.LastProcess == SERT("BTK@Ral^-3AE7B4uFVC8;E0~", 1249878528))
             {
-                Category.Enabled = false;
-                LimitResults.Enabled = false;
-                SaveToList.Enabled = false;
-                BtnOtherOptions.Enabled = false;
-                BtnActions.Enabled = false;
-                Progres.Visible = true;
-                BtnExportToExcel.Visible = false;
-                Session.IsProcessing = true;
-                Session.IsStopScroll = true;
-                BtnProses.Text = BaseConfig<CT>.Current.Stop;
-                BtnProses.Enabled = true;
-                timerSaveSetting.Enabled = true;
-                timerSaveToDb.Enabled = true;
+                SetRunning();
                 GetDetail();
             }
+        }
+
+        /// <summary>
+        /// The state of the form while a run goes on.
+        /// </summary>
+        private void SetRunning()
+        {
+            Category.Enabled = false;
+            LimitResults.Enabled = false;
+            SaveToList.Enabled = false;
+            BtnOtherOptions.Enabled = false;
+            BtnActions.Enabled = false;
+            Progres.Visible = true;
+            BtnExportToExcel.Visible = false;
+            Session.IsProcessing = true;
+            Session.IsStopScroll = true;
+            BtnProses.Text = BaseConfig<CT>.Current.Stop;
+            BtnProses.Enabled = true;
+            timerSaveSetting.Enabled = true;
+            timerSaveToDb.Enabled = true;
         }
 
         public void StopWaiting()

@@ -3,14 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
+using Mapster;
 using Obsalin;
+using Obsalin.Shared;
 using Sunny.UI;
 using WebView2.DevTools.Dom;
 
 
 namespace Obsalin
 {
-    [ComVisible(true), ClassInterface(ClassInterfaceType.AutoDual)]
     public partial class FrmBayutSa : FrmWithCallBack
     {
         public async void ScrollAndNextPage()
@@ -150,6 +151,90 @@ namespace Obsalin
                 this.AddLog(string.Format("", step, ex.Message), "釩釞釞釃釞", true);
                 this.StopScrape();
             }
+        }
+
+        /// <summary>
+        /// Opens the chosen category's first page and runs until the run stops.
+        /// </summary>
+        private async Task GetListRumah()
+        {
+            this.Session.BackToFirstPage();
+            this.SetRunning();
+            this.Progres.Maximum = this.Session.TargetLimit;
+            this.CategoryId = this.GetCategoryId(this.Category.Text);
+            this.UrlSearch = this.UrlUtama + "/" + this.CategoryId + "/rent/";
+            this.OpenPage(BaseConfig<CT>.Current.SearchByCategoryName, this.UrlSearch);
+            this.ScrollAndNextPage();
+            while (this.Session.IsProcessing)
+            {
+                await Task.Delay(100);
+            }
+        }
+
+        /// <summary>
+        /// Each listing of the page not taken before becomes a target, up to the target limit.
+        /// </summary>
+        public async Task<List<HtmlElement>> GetList()
+        {
+            this.HalamanId = this.Session.Page;
+            List<HtmlElement> items = await WebView2Helper.FindElementsSafe(this.Driver, "//a[@data-id]");
+            foreach (HtmlElement item in items)
+            {
+                string id = await item.GetAttributeAsync("data-id");
+                if (this.Session.ListIds.Contains(id) || !(this.Session.Targets.Count < this.Session.TargetLimit))
+                    continue;
+                this.Session.ListIds.Add(id);
+                Uri url = new Uri(this.Browser.WebView.Source, await item.GetAttributeAsync("href"));
+                this.Session.Targets.Add(new LeadTarget { Id = id, Url = url.AbsoluteUri });
+            }
+            return items;
+        }
+
+        /// <summary>
+        /// Reads the detail page of each target not done yet, while the run goes on.
+        /// </summary>
+        public async void GetDetail()
+        {
+            for (; this.ItemIndex < this.Session.Targets.Count && this.Session.IsProcessing; this.ItemIndex++)
+            {
+                int waitDetail = new RandomGenerator().RandomNumber(this.Session.Cfg.IntervalDetailMin, this.Session.Cfg.IntervalDetailMax);
+                this.ShowWaiting(waitDetail);
+                await Task.Delay(waitDetail * 1000);
+                if (!this.Session.IsProcessing)
+                    break;
+
+                LeadTarget target = this.Session.Targets[this.ItemIndex];
+                this.OpenPage((this.ItemIndex + 1) + "/" + this.Session.Targets.Count, target.Url);
+                Lead lead = new Lead
+                {
+                    Id = target.Id,
+                    Title = await this.ReadText("title"),
+                    Price = await this.ReadText("price"),
+                    Location = await this.ReadText("location"),
+                    AgentName = await this.ReadText("agent"),
+                    Phone = await this.ReadText("phone"),
+                    Url = target.Url,
+                };
+                if (this.Session.Cfg.IsSaveOnlyHasPhone && string.IsNullOrEmpty(lead.Phone))
+                {
+                    this.CountSkipped++;
+                    continue;
+                }
+
+                this.Session.Results.Add(lead);
+                this.LstAdd.Add(lead.Adapt<LstAdd>());
+                if (!string.IsNullOrEmpty(lead.Phone))
+                    this.LstAddForKB1.Add(new LstAddForKB { Name = lead.AgentName, Phone = lead.Phone, ListId = this.SaveToList.SelectedNode?.Tag as int? ?? 0 });
+                this.CountNewMessage++;
+                this.UpdateProgresBar();
+            }
+            this.SetDisable();
+        }
+
+        private async Task<string> ReadText(string className)
+        {
+            HtmlElement element = await WebView2Helper.FindElementSafe(this.Driver, "//*[@class='" + className + "']", true);
+            return element == null ? "" : await element.GetInnerTextAsync();
         }
     }
 }

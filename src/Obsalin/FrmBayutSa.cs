@@ -5,7 +5,6 @@ using AngleSharp.Html.Dom;
 using AngleSharp.Html.Parser;
 using Mapster;
 using Microsoft.Win32;
-using Serenity.Services;
 using Sunny.UI;
 using System;
 using System.Collections;
@@ -27,6 +26,7 @@ using Newtonsoft.Json.Linq;
 using Microsoft.Web.WebView2.Core;
 using WebView2.DevTools.Dom;
 using Obsalin;
+using Obsalin.Shared;
 
 namespace Obsalin;
 
@@ -133,7 +133,7 @@ public partial class FrmBayutSa : FrmWithCallBack
             Warna.ShowMessageBox2(BaseConfig<CT>.Current.SuccessCreateList);
             await (Task)Invoke(new Func<Task>(async () => 
             {
-                await SetDataList();
+                await SetDataList(CallFromRefresh: 0==0);
             }));
             SaveToList.Text = ListName;
             SaveToList.Refresh();
@@ -212,6 +212,7 @@ public partial class FrmBayutSa : FrmWithCallBack
             Invoke(new Action(() =>
             {
                 this.Log = new AxLog(nameof(FrmBayutSa), this.ToolId, this.ToolCode, this.ToolName, Browser.Cfg.ProfilePath, this.Session);
+                this.TabLogs.Controls.Add(this.Log);
             }));
         }
         catch { }
@@ -321,9 +322,9 @@ public partial class FrmBayutSa : FrmWithCallBack
         Invoke(new Action(() =>
         {
             IsLastSessionNotCompleted = (-4 != 0);
-            this.TimerWaiting.Enabled = (-4 != 0);
-            taskIsRunning = (-4 != 0);
-            Session.IsProcessing = (-4 != 0);
+            this.TimerWaiting.Enabled = (-4 == 0);
+            taskIsRunning = (-4 == 0);
+            Session.IsProcessing = (-4 == 0);
             Result.Stop();
             AddLog(BaseConfig<CT>.Current.Pause, "", -3 != 0);
         }));

@@ -1,0 +1,9 @@
+namespace Obsalin
+{
+    /// <summary>
+    /// A lead queued to be sent as a property row.
+    /// </summary>
+    public class LstAdd : Lead
+    {
+    }
+}
