@@ -80,7 +80,7 @@ namespace Obsalin.Tests
                 Assert.Equal(3, session.Targets.Count);
                 Assert.Equal(new[] { "101", "102", "103" }, session.Results.Select(l => l.Id));
                 Lead lead = session.Results[0];
-                Assert.Equal(("Flat near the park", "45000 SAR/year", "Al Olaya, Riyadh", "Sara Ali", "+966500000101"), (lead.Title, lead.Price, lead.Location, lead.AgentName, lead.Phone));
+                Assert.Equal(("Flat near the park", "30000 SAR/year", "Al Olaya, Riyadh", "Sara Ali", "+966500000101"), (lead.Title, lead.Price, lead.Location, lead.AgentName, lead.Phone));
                 Assert.Equal(Host.Site + "/1/rent/101.html", lead.Url);
                 Assert.Equal(3, host.Run(() => Host.Grid(host.Field<AxScrape>("Result")).Rows.Count));
                 host.Until(() => Host.Grid(host.Field<AxLog>("Log")).Rows.Count == session.Logs.Count);

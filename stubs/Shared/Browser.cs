@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using HtmlAgilityPack;
@@ -112,8 +111,8 @@ namespace Obsalin.Shared
                     error = ex.Message;
                 }
                 browser.Driver.Load(html);
-                string text = Regex.Replace(HtmlEntity.DeEntitize(browser.Driver.Document.DocumentNode.InnerText), @"\s*\n\s*", "\r\n");
-                Text = value + "\r\n\r\n" + (error ?? text.Trim());
+                IEnumerable<string> text = browser.Driver.Document.DocumentNode.Descendants("#text").Select(n => HtmlEntity.DeEntitize(n.InnerText).Trim());
+                Text = value + "\r\n\r\n" + (error ?? string.Join("\r\n", text.Where(t => t.Length > 0)));
             }
         }
 
