@@ -20,11 +20,11 @@ namespace Obsalin.Shared
             SelectionMode = DataGridViewSelectionMode.FullRowSelect,
         };
         protected readonly Timer Refresher = new Timer { Interval = 1000 };
-        private readonly Func<IList> source;
+        protected readonly Func<IList> Source;
 
         protected AxGrid(Func<IList> source)
         {
-            this.source = source;
+            Source = source;
             Dock = DockStyle.Fill;
             Controls.Add(Grid);
             Refresher.Tick += (s, e) => RefreshGrid();
@@ -34,7 +34,7 @@ namespace Obsalin.Shared
         /// <summary>Binds a copy of the list, typed as its items, so each public property is a column.</summary>
         public void RefreshGrid()
         {
-            IList list = source();
+            IList list = Source();
             Array copy = Array.CreateInstance(list.GetType().GetGenericArguments()[0], list.Count);
             list.CopyTo(copy, 0);
             Grid.DataSource = copy;
@@ -51,12 +51,11 @@ namespace Obsalin.Shared
                 return dialog.ShowDialog() == DialogResult.OK ? dialog.FileName : "";
         };
 
-        public IList Datas { get; }
+        public IList Datas => Source();
         public event EventHandler<string> OpenUrl;
 
         public AxScrape(IList datas) : base(() => datas)
         {
-            Datas = datas;
             Grid.CellDoubleClick += (s, e) =>
             {
                 if (e.RowIndex >= 0)
@@ -101,13 +100,11 @@ namespace Obsalin.Shared
     {
         private readonly string toolCode;
         private readonly string profilePath;
-        private readonly dynamic session;
 
         public AxLog(string formName, int toolId, string toolCode, string toolName, string profilePath, object session) : base(() => (IList)((dynamic)session).Logs)
         {
             this.toolCode = toolCode;
             this.profilePath = profilePath;
-            this.session = session;
             Refresher.Start();
         }
 
@@ -115,7 +112,7 @@ namespace Obsalin.Shared
         public void Stop()
         {
             Directory.CreateDirectory(profilePath);
-            File.WriteAllLines(Path.Combine(profilePath, toolCode + ".log"), ((IEnumerable)session.Logs).Cast<object>().Select(l => JsonConvert.SerializeObject(l)));
+            File.WriteAllLines(Path.Combine(profilePath, toolCode + ".log"), Source().Cast<object>().Select(l => JsonConvert.SerializeObject(l)));
         }
     }
 }
