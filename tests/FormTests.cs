@@ -157,9 +157,12 @@ namespace Obsalin.Tests
                     host.Field<System.Collections.Generic.List<LstAdd>>("LstAdd").Add(new LstAdd { Id = "9", Title = "Queued" });
                     host.Field<System.Timers.Timer>("timerSaveSetting").Interval = 100;
                     host.Field<System.Timers.Timer>("timerSaveSetting").Enabled = true;
+                    host.Field<System.Timers.Timer>("timerSaveToDb").Interval = 100;
                     host.Field<System.Timers.Timer>("timerSaveToDb").Enabled = true;
                 });
                 host.Until(() => host.Upload("MyProperty").Contains("<Title>Queued</Title>"));
+                System.Threading.Thread.Sleep(500);
+                Assert.Single(host.Upload("MyProperty").Split(new[] { "<Title>Queued</Title>" }, StringSplitOptions.None).Skip(1));
                 host.Until(() => File.Exists(Path.Combine(App.PathSessions, host.Account.Code, "1", "session.json")));
             }
         }

@@ -158,7 +158,11 @@ public partial class FrmBayutSa : FrmWithCallBack
             string AccountPath = System.IO.Path.Combine(App.PathSessions, this.Account?.Code ?? string.Join("", 0)) ?? "";
             if (Directory.Exists(AccountPath) & IsDelete) await WinRar.DeleteFolder(AccountPath);
         }
-        catch { }
+        catch (Exception ex)
+        {
+            Warna.ShowMessageBox3(ex.Message);
+            return;
+        }
         Warna.ShowMessageBox(BaseConfig<CT>.Current.DoneClearData);
     }
     private void MnTest_Click(object sender, EventArgs e)
@@ -232,12 +236,12 @@ public partial class FrmBayutSa : FrmWithCallBack
     {
         Browser.WebView.Source = new Uri(e);
     }
-    private void OnTimerSaveToDb(object source, EventArgs e)
+    private async void OnTimerSaveToDb(object source, EventArgs e)
     {
         try
         {
             timerSaveToDb.Stop();
-            SaveToMyObsaLin();
+            await SaveToMyObsaLin();
         }
         catch { }
         finally
@@ -348,7 +352,7 @@ public partial class FrmBayutSa : FrmWithCallBack
         AxSession axSession = new AxSession(this.Account, this.Session, SaveData);
         await axSession.HandleSessionAsync();
     }
-    public async void SaveToMyObsaLin()
+    public async Task SaveToMyObsaLin()
     {
         if (LstAddForKB1.Count > 0)
         {
