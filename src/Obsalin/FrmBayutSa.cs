@@ -96,7 +96,7 @@ public partial class FrmBayutSa : FrmWithCallBack
         else
         {
             StopScrape();
-            AddLog(BaseConfig<CT>.Current.StopByUser, "粅粢粪粣", -3 != 0);
+            AddLog(BaseConfig<CT>.Current.StopByUser, "粅粢粪粣", true);
         }
     }
     private void BtnContinue_Click(object sender, EventArgs e)
@@ -133,13 +133,13 @@ public partial class FrmBayutSa : FrmWithCallBack
             Warna.ShowMessageBox2(BaseConfig<CT>.Current.SuccessCreateList);
             await (Task)Invoke(new Func<Task>(async () => 
             {
-                await SetDataList(CallFromRefresh: 0==0);
+                await SetDataList(CallFromRefresh: true);
             }));
             SaveToList.Text = ListName;
             SaveToList.Refresh();
         }
     }
-    private async void BtnRefreshList_Click(object sender, EventArgs e) => await (Task)Invoke(new Func<Task>(async () => await SetDataList(CallFromRefresh: 0==0)));
+    private async void BtnRefreshList_Click(object sender, EventArgs e) => await (Task)Invoke(new Func<Task>(async () => await SetDataList(CallFromRefresh: true)));
     private void BtnExportToExcel_Click(object sender, EventArgs e) => Result.ExportData("");
     private void BtnActions_Click(object sender, EventArgs e) => ControlEx.ShowContextMenuStrip(BtnActions, MnActions, 0, BtnActions.Height);
     private async void BtnOtherOptions_Click(object sender, EventArgs e)
@@ -179,9 +179,9 @@ public partial class FrmBayutSa : FrmWithCallBack
     }
     private void LimitResults_KeyDown(object sender, KeyEventArgs e)
     {
-        if ((int)e.KeyCode == 13 & 9 != 0)
+        if (e.KeyCode == Keys.Enter)
         {
-            e.Handled = 0 != -4;
+            e.Handled = true;
             BtnProses_Click(this, e);
         }
     }
@@ -285,19 +285,19 @@ public partial class FrmBayutSa : FrmWithCallBack
         {
             string result = string.Format("凷" + "凭凤凶凛凙凙凢凱凡切凶凩" , Angka, ex.Message);
             string title = "槓槤槤槹槤";
-            AddLog(result, title, -3 != 0);
+            AddLog(result, title, true);
         }
     }
     private async void StartScrape()
     {
-        Thread.Sleep(0 != -4 ? 1 : 0);
+        Thread.Sleep(1);
         try
         {
-            this.AddLog((BaseConfig<CT>.Current.Starting ?? string.Empty), "", -3 != 0);
-            Session.IsProcessing = (0 != -4);
-            taskIsRunning = (0 != -4);
+            this.AddLog((BaseConfig<CT>.Current.Starting ?? string.Empty), "", true);
+            Session.IsProcessing = true;
+            taskIsRunning = true;
             Result.Start();
-            IsLastSessionNotCompleted = (0 != -4);
+            IsLastSessionNotCompleted = true;
             this.TimerWaiting.Enabled = IsLastSessionNotCompleted;
             if (taskIsRunning)
             {
@@ -308,7 +308,7 @@ public partial class FrmBayutSa : FrmWithCallBack
             SetCategoryIndex();
             SaveToMyObsaLin();
             SaveSession();
-            AddLog((BaseConfig<CT>.Current.Finish ?? string.Empty), "", -3 != 0);
+            AddLog((BaseConfig<CT>.Current.Finish ?? string.Empty), "", true);
         }
         catch (Exception ex)
         {
@@ -325,12 +325,12 @@ public partial class FrmBayutSa : FrmWithCallBack
     {
         Invoke(new Action(() =>
         {
-            IsLastSessionNotCompleted = (-4 != 0);
-            this.TimerWaiting.Enabled = (-4 == 0);
-            taskIsRunning = (-4 == 0);
-            Session.IsProcessing = (-4 == 0);
+            IsLastSessionNotCompleted = true;
+            this.TimerWaiting.Enabled = false;
+            taskIsRunning = false;
+            Session.IsProcessing = false;
             Result.Stop();
-            AddLog(BaseConfig<CT>.Current.Pause, "", -3 != 0);
+            AddLog(BaseConfig<CT>.Current.Pause, "", true);
         }));
     }
     public async void SaveSession(bool SaveData = false)
@@ -356,24 +356,24 @@ public partial class FrmBayutSa : FrmWithCallBack
     {
         if (LstAddForKB1.Count > 0)
         {
-            Thread.Sleep(0 != 1 ? 1 : 0);
+            Thread.Sleep(1);
             foreach (ICollection<LstAddForKB> AhalNe in LstAddForKB1.Split(10))
             {
-                await Task.Delay(0 != 1 ? 2000 : ~0);
+                await Task.Delay(2000);
                 try
                 {
                     List<KB1Row> Entities = AhalNe.Adapt<List<KB1Row>>();
                     StringBuilder sb = new StringBuilder();
                     sb.Append("<Request>");
-                    sb.Append(XmlExportHelper.GetEntityXml(Entities.First(), inner: (-4 != 0)));
-                    foreach (KB1Row Entity in Entities.Skip(0 != -4 ? 1 : 0))
+                    sb.Append(XmlExportHelper.GetEntityXml(Entities.First(), inner: true));
+                    foreach (KB1Row Entity in Entities.Skip(1))
                     {
-                        sb.Append(XmlExportHelper.GetEntityXml(Entity, inner: (0 != 1)));
+                        sb.Append(XmlExportHelper.GetEntityXml(Entity, inner: true));
                     }
                     sb.Append("</Request>");
                     AxSendDataMyObsaLin axSend = new AxSendDataMyObsaLin(KB1Row.Fields.TableName, sb.ToStr(), this.Account.User, this, BaseConfig<UIStyles>.Current.TargetWebsite1);
                     await axSend.UploadDataAsync();
-                    AddLog(string.Format(BaseConfig<CT>.Current.TotalSendDataNew, AhalNe.Count), "", -3 != 0);
+                    AddLog(string.Format(BaseConfig<CT>.Current.TotalSendDataNew, AhalNe.Count), "", true);
                     LstAddForKB1.RemoveAll(x => AhalNe.ContainsAsList(x));
                 }
                 catch { }
@@ -382,24 +382,24 @@ public partial class FrmBayutSa : FrmWithCallBack
         }
         if (LstAdd.Count > 0)
         {
-            Thread.Sleep(0 != 1 ? 1 : 0);
+            Thread.Sleep(1);
             foreach (ICollection<LstAdd> MenggalengBaginda in LstAdd.Split(10))
             { 
-                await Task.Delay(0 != 1 ? 2000 : ~0);
+                await Task.Delay(2000);
                 try
                 {
                     List<MyPropertyRow> Entities = MenggalengBaginda.Adapt<List<MyPropertyRow>>();
                     StringBuilder sb = new StringBuilder();
                     sb.Append("<Request>");
-                    sb.Append(XmlExportHelper.GetEntityXml(Entities.First(), inner: (-4 != 0)));
-                    foreach (MyPropertyRow Entity in Entities.Skip(0 != -4 ? 1 : 0))
+                    sb.Append(XmlExportHelper.GetEntityXml(Entities.First(), inner: true));
+                    foreach (MyPropertyRow Entity in Entities.Skip(1))
                     {
-                        sb.Append(XmlExportHelper.GetEntityXml(Entity, inner: (0 != 1 )));
+                        sb.Append(XmlExportHelper.GetEntityXml(Entity, inner: true));
                     }
                     sb.Append("</Request>");
                     AxSendDataMyObsaLin axSend = new AxSendDataMyObsaLin(MyPropertyRow.Fields.TableName, sb.ToStr(), this.Account.User, this, BaseConfig<UIStyles>.Current.TargetWebsite1);
                     await axSend.UploadDataAsync();
-                    AddLog(string.Format(BaseConfig<CT>.Current.TotalSendDataNew, MenggalengBaginda.Count), "", -3 != 0);
+                    AddLog(string.Format(BaseConfig<CT>.Current.TotalSendDataNew, MenggalengBaginda.Count), "", true);
                     LstAdd.RemoveAll(x => MenggalengBaginda.ContainsAsList(x));
                 }
                 catch { }
@@ -424,7 +424,7 @@ public partial class FrmBayutSa : FrmWithCallBack
     {
         try
         {
-            Session.IsProcessing = (-4 == 0);
+            Session.IsProcessing = false;
             this.Invoke(new Action(() =>
             {
                 Session.BackToFirstPage();
