@@ -357,12 +357,12 @@ public partial class FrmBayutSa : FrmWithCallBack
         if (LstAddForKB1.Count > 0)
         {
             Thread.Sleep(1);
-            foreach (ICollection<LstAddForKB> AhalNe in LstAddForKB1.Split(10))
+            foreach (ICollection<LstAddForKB> Chunk in LstAddForKB1.Split(10))
             {
                 await Task.Delay(2000);
                 try
                 {
-                    List<KB1Row> Entities = AhalNe.Adapt<List<KB1Row>>();
+                    List<KB1Row> Entities = Chunk.Adapt<List<KB1Row>>();
                     StringBuilder sb = new StringBuilder();
                     sb.Append("<Request>");
                     sb.Append(XmlExportHelper.GetEntityXml(Entities.First(), inner: true));
@@ -373,8 +373,8 @@ public partial class FrmBayutSa : FrmWithCallBack
                     sb.Append("</Request>");
                     AxSendDataMyObsaLin axSend = new AxSendDataMyObsaLin(KB1Row.Fields.TableName, sb.ToStr(), this.Account.User, this, BaseConfig<UIStyles>.Current.TargetWebsite1);
                     await axSend.UploadDataAsync();
-                    AddLog(string.Format(BaseConfig<CT>.Current.TotalSendDataNew, AhalNe.Count), "", true);
-                    LstAddForKB1.RemoveAll(x => AhalNe.ContainsAsList(x));
+                    AddLog(string.Format(BaseConfig<CT>.Current.TotalSendDataNew, Chunk.Count), "", true);
+                    LstAddForKB1.RemoveAll(x => Chunk.ContainsAsList(x));
                 }
                 catch { }
             }
@@ -383,12 +383,12 @@ public partial class FrmBayutSa : FrmWithCallBack
         if (LstAdd.Count > 0)
         {
             Thread.Sleep(1);
-            foreach (ICollection<LstAdd> MenggalengBaginda in LstAdd.Split(10))
+            foreach (ICollection<LstAdd> Chunk in LstAdd.Split(10))
             { 
                 await Task.Delay(2000);
                 try
                 {
-                    List<MyPropertyRow> Entities = MenggalengBaginda.Adapt<List<MyPropertyRow>>();
+                    List<MyPropertyRow> Entities = Chunk.Adapt<List<MyPropertyRow>>();
                     StringBuilder sb = new StringBuilder();
                     sb.Append("<Request>");
                     sb.Append(XmlExportHelper.GetEntityXml(Entities.First(), inner: true));
@@ -399,8 +399,8 @@ public partial class FrmBayutSa : FrmWithCallBack
                     sb.Append("</Request>");
                     AxSendDataMyObsaLin axSend = new AxSendDataMyObsaLin(MyPropertyRow.Fields.TableName, sb.ToStr(), this.Account.User, this, BaseConfig<UIStyles>.Current.TargetWebsite1);
                     await axSend.UploadDataAsync();
-                    AddLog(string.Format(BaseConfig<CT>.Current.TotalSendDataNew, MenggalengBaginda.Count), "", true);
-                    LstAdd.RemoveAll(x => MenggalengBaginda.ContainsAsList(x));
+                    AddLog(string.Format(BaseConfig<CT>.Current.TotalSendDataNew, Chunk.Count), "", true);
+                    LstAdd.RemoveAll(x => Chunk.ContainsAsList(x));
                 }
                 catch { }
             }
