@@ -12,9 +12,9 @@ namespace Obsalin
     public AppPlugin(Account account, object frmMenu)
     {
       this.Account = account;
-      this.FrmPlugin = new FrmBayutSa(account, (dynamic) frmMenu);
+      this.FrmPlugin = new FrmBayutSa(account, frmMenu);
       // The template takes the plugin form, so that form must be built first.
-      this.FrmTemplate = new FrmTemplate(account, (dynamic) frmMenu, this.FrmPlugin);
+      this.FrmTemplate = new FrmTemplate(account, frmMenu, this.FrmPlugin);
     }
 
     public string Name()

@@ -273,10 +273,10 @@ public partial class FrmBayutSa : FrmWithCallBack
             };
             Browser = new AxBrowser(Cfg);
             Angka = 2;
-            Browser.BrowserInitiated += new System.Action(OnBrowserInitiated);
-            Browser.BrowserReady += new System.Action(OnBrowserReady);
-            Browser.DriverInitiated += new System.Action(OnDriverInitiated);
-            Browser.ResponseFiltered += new EventHandler<ObsalinEventArgs>(OnResponseFiltered);
+            Browser.BrowserInitiated += OnBrowserInitiated;
+            Browser.BrowserReady += OnBrowserReady;
+            Browser.DriverInitiated += OnDriverInitiated;
+            Browser.ResponseFiltered += OnResponseFiltered;
             var webview = Browser.WebView;
             Angka = 3;
             this.MainContainer.Panel1.Controls.Add(webview);
